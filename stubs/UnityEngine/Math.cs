@@ -59,14 +59,14 @@ public struct Quaternion
     {
         get
         {
-            double sinX = Math.Clamp(2.0 * (w * x - y * z), -1, 1);
-            if (Math.Abs(sinX) > 0.999999)
+            double sinX = 2.0 * (w * x - y * z), m02 = 2.0 * (x * z + w * y), m22 = 1 - 2.0 * (x * x + y * y);
+            double cosX = Math.Sqrt(m02 * m02 + m22 * m22);
+            if (cosX < 0.00001)
             {
                 // Looking straight up or down: the turn about Z folds into the one about Y.
-                return new Vector3(Degrees(Math.Asin(sinX)), Degrees(Math.Atan2(2.0 * (w * y - x * z), 1 - 2.0 * (y * y + z * z))), 0);
+                return new Vector3(Degrees(Math.Atan2(sinX, cosX)), Degrees(Math.Atan2(2.0 * (w * y - x * z), 1 - 2.0 * (y * y + z * z))), 0);
             }
-            return new Vector3(Degrees(Math.Asin(sinX)), Degrees(Math.Atan2(2.0 * (x * z + w * y), 1 - 2.0 * (x * x + y * y))),
-                Degrees(Math.Atan2(2.0 * (x * y + w * z), 1 - 2.0 * (x * x + z * z))));
+            return new Vector3(Degrees(Math.Atan2(sinX, cosX)), Degrees(Math.Atan2(m02, m22)), Degrees(Math.Atan2(2.0 * (x * y + w * z), 1 - 2.0 * (x * x + z * z))));
         }
     }
 
