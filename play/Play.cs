@@ -6,7 +6,7 @@ using UnityEngine;
 
 public static class Play
 {
-    public static int frames;
+    private static int frames;
 
     private static void Main()
     {

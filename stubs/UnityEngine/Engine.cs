@@ -72,7 +72,7 @@ public static class Engine
 
     private static void Tell(Collider to, string message, Collider other)
     {
-        foreach (var behaviour in to.GetComponents<MonoBehaviour>())
+        foreach (var behaviour in to.gameObject.GetComponents<MonoBehaviour>())
         {
             behaviour.Send(message, other);
         }
@@ -132,11 +132,6 @@ public class Component : Object
     public GameObject gameObject { get; internal set; }
     public Transform transform => gameObject.transform;
     public string tag => gameObject.tag;
-
-    public T[] GetComponents<T>()
-    {
-        return gameObject.GetComponents<T>();
-    }
 
     public T GetComponent<T>()
     {
