@@ -127,6 +127,7 @@ public class CharController : MonoBehaviour
             }
             if(hit.collider.tag == ("nroom"))
             {
+                target = null;
                 if (Input.GetMouseButtonUp(0))
                 {
                     AudioSource.PlayClipAtPoint(dost_otkaz, this.transform.position);
@@ -136,8 +137,8 @@ public class CharController : MonoBehaviour
         }
         else
         {
-            // Only a miss clears the target; a hit on a collider tagged neither room nor nroom
-            // keeps the previous one.
+            // A miss clears the target, as a locked room does; a hit on a collider tagged neither
+            // room nor nroom keeps the previous one.
             target = null;
         }
 
@@ -165,11 +166,14 @@ public class CharController : MonoBehaviour
         }
     }
     /// <summary>
-    /// Clears on leaving any trigger, not only one tagged rep.
+    /// Clears on leaving the trigger that it holds.
     /// </summary>
     private void OnTriggerExit(Collider other)
     {
-        target2 = null;
+        if(other.gameObject == target2)
+        {
+            target2 = null;
+        }
     }
     
 
@@ -328,7 +332,7 @@ public class CharController : MonoBehaviour
             }
 
 
-            // Mirrors timeScale, so the pause menu shows here as 0.
+            // Mirrors timeScale while the pause menu is closed, so resuming can restore it.
             time = Time.timeScale;
         }
     }

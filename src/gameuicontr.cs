@@ -39,10 +39,10 @@ public class gameuicontr : MonoBehaviour
             }
             else // иначе (если меню активно), то:
             {
-                Cursor.visible = false;
-                Cursor.lockState = CursorLockMode.Locked;
-                // Resuming always sets timeScale to 1, whatever value R had set before pausing.
-                Time.timeScale = 1; // запускаем время;
+                // The overview keeps its free cursor, and the timeScale that R had set comes back.
+                Cursor.visible = character.GetComponent<CharController>().camera_scen.activeSelf;
+                Cursor.lockState = Cursor.visible ? CursorLockMode.None : CursorLockMode.Locked;
+                Time.timeScale = character.GetComponent<CharController>().time; // запускаем время;
                 character.GetComponent<CharController>().menu = false;
                 menu.SetActive(false); // зделаем меню неактивным;
             }

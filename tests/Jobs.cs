@@ -72,7 +72,7 @@ public class Jobs
         Assert.Equal(CursorLockMode.None, Cursor.lockState);
         // A miss forgets the room that the pointer passed over; a locked room is refused.
         Assert.Equal("", Run("point 100 100", "click"));
-        Assert.StartsWith("sound dost_otkaz", Run("point 400 482", "click"));
+        Assert.StartsWith("sound dost_otkaz", Run("point 582 300", "run 1", "point 400 482", "click"));
         Assert.Equal(new Vector3(0, 1, 0).ToString(), Find("Player").position.ToString());
         Assert.Equal("sound dost_razr at (10.00, 0.50, 0.00)\n", Run("point 582 300", "click"));
         Assert.False(Find("Overview").gameObject.activeSelf);
@@ -137,6 +137,8 @@ public class Jobs
         Assert.False(Find("Pause Menu").gameObject.activeSelf);
         Assert.Equal(1, Time.timeScale);
         Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
+        Run("tap R", "tap Escape", "tap Escape");
+        Assert.Equal(0.1f, Time.timeScale);
         Run("tap Escape", "button exit_game", "button go_menu");
         Assert.True(Engine.quit);
         Assert.Equal(0, Application.loadedLevel);
