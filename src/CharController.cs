@@ -237,9 +237,9 @@ public class CharController : MonoBehaviour
             if (target2 != null)
             {
                 Debug.Log("чиним");
-                target2.GetComponent<Renderer>().material.color = new Color(0, 1, 0, 1);
-                target2.transform.GetChild(0).GetComponent<Renderer>().material.color = new Color(0, 1, 0, 1);
-                target2.transform.GetChild(1).GetComponent<Renderer>().material.color = new Color(0, 1, 0, 1);
+                target2.GetComponent<Renderer>().material.color = Color.green;
+                target2.transform.GetChild(0).GetComponent<Renderer>().material.color = Color.green;
+                target2.transform.GetChild(1).GetComponent<Renderer>().material.color = Color.green;
                 AudioSource.PlayClipAtPoint(sistem_stab, this.transform.position);
             }
         }

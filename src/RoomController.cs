@@ -41,10 +41,10 @@ public class RoomController : MonoBehaviour
         if (gravity_start)
         {
             rotate_progres = true;
-            this.transform.rotation = Quaternion.Lerp(this.transform.rotation, new Quaternion(0, 0, 0, 1), Time.deltaTime * 1f);
-            if (this.transform.rotation == new Quaternion(0, 0, 0, 1))
+            this.transform.rotation = Quaternion.Lerp(this.transform.rotation, Quaternion.identity, Time.deltaTime * 1f);
+            if (this.transform.rotation == Quaternion.identity)
             {
-                this.transform.rotation = new Quaternion(0, 0, 0, 1);
+                this.transform.rotation = Quaternion.identity;
                 gravity_start = false;
                 rotate_progres = false;
             }

@@ -111,7 +111,7 @@ public class Jobs
         Assert.Equal("чиним\nsound sistem_stab at (0.00, 1.00, -4.00)\n", output);
         foreach (var part in new[] { "Generator", "Panel L", "Panel R" })
         {
-            Assert.Equal(new Color(0, 1, 0, 1), Find(part).GetComponent<Renderer>().material.color);
+            Assert.Equal(Color.green, Find(part).GetComponent<Renderer>().material.color);
         }
         Assert.Equal("", Run("hold W", "run 40", "release W", "tap Q"));
     }
@@ -155,7 +155,7 @@ public class Jobs
         Assert.True(module.transform.rotation == new Quaternion(0, 0, 1, 0));
         Run("set Module gravity_start true", "run 660");
         Assert.False(module.gravity_start);
-        Assert.True(module.transform.rotation == new Quaternion(0, 0, 0, 1));
+        Assert.True(module.transform.rotation == Quaternion.identity);
     }
 
     [Fact]

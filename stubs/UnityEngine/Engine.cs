@@ -158,7 +158,7 @@ public class MonoBehaviour : Component
 public class Transform : Component
 {
     public Vector3 position;
-    public Quaternion rotation = new Quaternion(0, 0, 0, 1);
+    public Quaternion rotation = Quaternion.identity;
     private readonly List<Transform> children = new();
 
     public Vector3 forward => rotation * Vector3.forward;

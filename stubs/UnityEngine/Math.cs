@@ -38,6 +38,8 @@ public struct Quaternion
         this.w = w;
     }
 
+    public static Quaternion identity => new Quaternion(0, 0, 0, 1);
+
     public static implicit operator N.Quaternion(Quaternion q) => new N.Quaternion(q.x, q.y, q.z, q.w);
     public static explicit operator Quaternion(N.Quaternion q) => new Quaternion(q.X, q.Y, q.Z, q.W);
 
@@ -102,6 +104,8 @@ public struct Color
         this.b = b;
         this.a = a;
     }
+
+    public static Color green => new Color(0, 1, 0, 1);
 
     public override string ToString() => FormattableString.Invariant($"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})");
 }
