@@ -121,11 +121,11 @@ public class CharController : MonoBehaviour
         
         if(Physics.Raycast(ray, out hit))
         {
-            if(hit.collider.tag == ("room"))
+            if(hit.collider.tag == "room")
             {
                 target = hit.collider.gameObject;
             }
-            if(hit.collider.tag == ("nroom"))
+            if(hit.collider.tag == "nroom")
             {
                 target = null;
                 if (Input.GetMouseButtonUp(0))
