@@ -5,11 +5,11 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Each job of the game, typed into play as a player would, on the station that play builds.
+/// What the game does, typed into play as a player would, on the station that play builds.
 /// </summary>
-public class Jobs
+public class GameTests
 {
-    public Jobs()
+    public GameTests()
     {
         Time.timeScale = 1;
         Engine.quit = false;
